@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace NationalInstruments.Semiconductor.Internal
+{
+    /// <summary>
+    /// DUT Pin
+    /// </summary>
+    [System.SerializableAttribute()]
+    public class DUTPin:PinBase
+    {
+    }
+}

@@ -1,0 +1,83 @@
+namespace NationalInstruments.Semiconductor.Internal
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.ni.com/Semiconductor/Timing")]
+    public partial class DriveReturnType {
+        
+        private string onField;
+        
+        private string dataField;
+        
+        private string returnField;
+        
+        private string data2Field;
+        
+        private string return2Field;
+
+        private string offField;
+        
+        /// <remarks/>
+        public string On {
+            get {
+                return this.onField;
+            }
+            set {
+                this.onField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Data {
+            get {
+                return this.dataField;
+            }
+            set {
+                this.dataField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Return {
+            get {
+                return this.returnField;
+            }
+            set {
+                this.returnField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Data2 {
+            get {
+                return this.data2Field;
+            }
+            set {
+                this.data2Field = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Return2 {
+            get {
+                return this.return2Field;
+            }
+            set {
+                this.return2Field = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Off {
+            get {
+                return this.offField;
+            }
+            set {
+                this.offField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace NationalInstruments.Semiconductor.Internal
+{
+    /// <summary>
+    /// Carries only the inherited name attribute.
+    /// </summary>
+    [System.SerializableAttribute()]
+    public class NIRFSAInstrument : InstrumentBase
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace NationalInstruments.Semiconductor.Internal
+{
+    /// <summary>
+    /// Has no extra members; the element name marks the kind.
+    /// </summary>
+    [System.SerializableAttribute()]
+    public class SystemRelay : Relay
+    {
+    }
+}
