@@ -6,6 +6,11 @@ namespace NationalInstruments.Semiconductor.Internal
     [System.SerializableAttribute()]
     public class Multiplexer : InstrumentBase
     {
+        public Multiplexer()
+        {
+            this.multiplexerTypeId = "NIGenericMultiplexer";
+        }
+
         /// <summary>
         /// The attribute is left out on write when it equals NIGenericMultiplexer.
         /// </summary>

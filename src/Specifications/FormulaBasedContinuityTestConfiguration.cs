@@ -28,11 +28,11 @@ namespace NationalInstruments.Semiconductor.Specifications
             _items = new List<FormulaBasedContinuityTestItem>();
             // Both time formulas use seconds and may reference other formulas. They are created
             // once and only their definitions change later.
-            ApertureTime = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "s")
+            ApertureTime = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "s")
             {
                 Definition = apertureTime,
             };
-            SettlingTime = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "s")
+            SettlingTime = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "s")
             {
                 Definition = settlingTime,
             };

@@ -170,19 +170,19 @@ namespace NationalInstruments.Semiconductor.Specifications
             Site = site;
             // The current formula uses amperes; the three voltage formulas below use volts.
             // Definitions are not evaluated at this point.
-            CurrentLevel = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "A")
+            CurrentLevel = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "A")
             {
                 Definition = currentLevel,
             };
-            VoltageLimit = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "V")
+            VoltageLimit = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "V")
             {
                 Definition = voltageLimit,
             };
-            MaxVoltageDrop = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "V")
+            MaxVoltageDrop = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "V")
             {
                 Definition = maxVoltageDrop,
             };
-            MinVoltageDrop = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "V")
+            MinVoltageDrop = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "V")
             {
                 Definition = minVoltageDrop,
             };

@@ -33,7 +33,7 @@ namespace NationalInstruments.Semiconductor.Specifications
             Pin = pin;
             // The formula is created before its definition is set, since SetPostSourceDelay writes
             // into this instance. It may reference other formulas and is expressed in seconds.
-            PostSourceDelay = new Formula(supportsReferencesToOtherFormulas: true, hasBooleanOutputValue: false, formulaUnit: "s");
+            PostSourceDelay = new Formula(allowEmpty: false, canBeReferenced: false, baseUnit: "s");
             // The definition is stored as given without evaluation; empty input is saved back as
             // an omitted element.
             SetPostSourceDelay(postSourceDelay);

@@ -314,6 +314,12 @@ namespace NationalInstruments.Semiconductor.Specifications {
     }
 
     /// <summary>
+    /// Describes a switch executive virtual device.
+    /// </summary>
+    public interface ISwitchExecutiveVirtualDevice : IInstrument {
+    }
+
+    /// <summary>
     /// Describes an instrument whose channels are grouped.
     /// </summary>
     public interface IPerChannelGroupableInstrument : IInstrument {

@@ -864,12 +864,16 @@ namespace NationalInstruments.Semiconductor.Specifications
                 {
                     setOfPinsConnectedToInstrumentType = new HashSet<IPin>();
                     // OfType<T> matches by instance type, so derived instrument types are
-                    // included. A T that names a multiplexer or a switch executive virtual device
-                    // has no connection-list entry, and this lookup would throw
-                    // KeyNotFoundException.
+                    // included. Multiplexers and switch executive virtual devices have no
+                    // connection-list entry, so they are skipped.
                     foreach (var instrument in NameToInstrument.Values.OfType<T>())
                     {
-                        foreach (var connection in InstrumentToConnections[instrument.Name])
+                        if (!InstrumentToConnections.TryGetValue(instrument.Name, out var connections))
+                        {
+                            continue;
+                        }
+
+                        foreach (var connection in connections)
                         {
                             if (connection.PinOrRelay is IPin pin)
                             {

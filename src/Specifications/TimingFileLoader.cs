@@ -110,7 +110,7 @@ namespace NationalInstruments.Semiconductor.Specifications
         private DataSource DataSourceTypeToDataSource(NationalInstruments.Semiconductor.Internal.DataSourceType dataSourceType, string pin)
         {
             // Only the pattern data source is supported; anything else throws with the pin named.
-            if (dataSourceType == NationalInstruments.Semiconductor.Internal.DataSourceType.PATTERN)
+            if (dataSourceType == NationalInstruments.Semiconductor.Internal.DataSourceType.Pattern)
             {
                 return DataSource.Pattern;
             }
