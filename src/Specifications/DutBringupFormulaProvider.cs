@@ -25,7 +25,9 @@ namespace NationalInstruments.Semiconductor.Specifications
         public bool VariablesAreReferenceable => false;
 
         /// <inheritdoc/>
-        public IEnumerable<Formula> Formulas => FormulaBasedDutBringup.PowerSequence.PowerSequenceItems.Select(item => item.PostSourceDelay);
+        public IEnumerable<Formula> Formulas => FormulaBasedDutBringup.PowerSequence.PowerSequenceItems.Select(item => item.PostSourceDelay)
+            .Concat(new[] { FormulaBasedDutBringup.ContinuityTest.ApertureTime, FormulaBasedDutBringup.ContinuityTest.SettlingTime })
+            .Concat(FormulaBasedDutBringup.ContinuityTest.ContinuityTestItems.SelectMany(item => new[] { item.CurrentLevel, item.VoltageLimit, item.MaxVoltageDrop, item.MinVoltageDrop }));
 
         /// <summary>
         /// The formula-based source that Formulas enumerates on every call, so power items added
