@@ -46,13 +46,14 @@ namespace NationalInstruments.Semiconductor.Specifications.Tests
 
             Assert.Equal(1.8, specifications["Power.Vhigh"].Value, 12);
             Assert.Equal(1e8, specifications["Clock.Frequency"].Value, 3);
+            Assert.True(specifications.RemoveFormula("Power.Vhigh"));
 
             var stream = new MemoryStream();
             specifications.ToXml(stream);
             stream.Position = 0;
             var reloaded = new SpecificationsFileLoader().LoadSpecificationsFile(stream);
 
-            Assert.Equal(new[] { "Power.Vdd", "Power.Vhigh", "Clock.Period", "Clock.Frequency" }, reloaded.Formulas.Select(formula => formula.NamespacedSymbol));
+            Assert.Equal(new[] { "Power.Vdd", "Clock.Period", "Clock.Frequency" }, reloaded.Formulas.Select(formula => formula.NamespacedSymbol));
             Assert.Equal("2 V", reloaded["Power.Vdd"].Definition);
             Assert.Equal("Core supply", reloaded["Power.Vdd"].Comment);
             Assert.Equal("Sample specifications", reloaded.Comment);
@@ -67,14 +68,18 @@ namespace NationalInstruments.Semiconductor.Specifications.Tests
         }
 
         [Fact]
-        public void LoadSpecificationsFile_SymbolOfAnotherLoadedFile_Fails()
+        public void LoadSpecificationsFile_SymbolOfAnotherLoadedFile_FailsUntilThatFileIsUnloaded()
         {
             var loader = new PinLevelsAndTimingLoader();
-            loader.LoadSpecificationsFile(TestFiles.Write("first.specs", SpecificationsText));
+            var first = TestFiles.Write("first.specs", SpecificationsText);
+            var second = TestFiles.Write("second.specs", SpecificationsText);
+            loader.LoadSpecificationsFile(first);
 
-            var error = Assert.ThrowsAny<IOException>(() => loader.LoadSpecificationsFile(TestFiles.Write("second.specs", SpecificationsText)));
+            var error = Assert.ThrowsAny<IOException>(() => loader.LoadSpecificationsFile(second));
 
             Assert.Contains("duplicate symbol 'Power.Vdd'", error.Message);
+            loader.UnloadSpecificationsFile(first);
+            loader.LoadSpecificationsFile(second);
         }
 
         [Fact]
