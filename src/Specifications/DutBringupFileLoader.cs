@@ -132,7 +132,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                 };
                 try
                 {
-                    using(StreamReader streamReader = new StreamReader(stream))
+                    using(StreamReader streamReader = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, leaveOpen: true))
                     {
                         using (XmlReader xmlReader = XmlReader.Create(streamReader, settings))
                         {

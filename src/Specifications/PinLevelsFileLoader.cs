@@ -80,8 +80,8 @@ namespace NationalInstruments.Semiconductor.Specifications
                 //Used for error checking in the file to ensure the XML file will deserialize correctly.
                 XmlReaderSettings readerSettings = new XmlReaderSettings();
                 readerSettings.Schemas.Add(schema);
-                // CloseInput is false so the XmlReader leaves the stream open; the StreamReader
-                // below closes it when disposed.
+                // CloseInput is false so the XmlReader leaves the stream open, as does the
+                // StreamReader below.
                 readerSettings.CloseInput = false;
                 readerSettings.ValidationType = System.Xml.ValidationType.Schema;
                 // ProcessIdentityConstraints enforces the schema's key and unique rules, and
@@ -98,7 +98,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                 });
                 try
                 {
-                    using (StreamReader sr = new StreamReader(stream))
+                    using (StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, leaveOpen: true))
                     {
                         using (XmlReader customizationFileStream = XmlReader.Create(sr, readerSettings))
                         {

@@ -43,9 +43,8 @@ namespace NationalInstruments.Semiconductor.Specifications
             var xmlReaderSettings = new XmlReaderSettings { CloseInput = false };
             try
             {
-                // Disposing this StreamReader also closes the caller's stream, despite CloseInput
-                // being false.
-                using (var textReader = new StreamReader(stream))
+                // leaveOpen keeps the StreamReader from closing the caller's stream as well.
+                using (var textReader = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, leaveOpen: true))
                 {       
                     using (var xmlReader = XmlReader.Create(textReader, xmlReaderSettings))
                     {

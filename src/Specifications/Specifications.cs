@@ -103,8 +103,11 @@ namespace NationalInstruments.Semiconductor.Specifications
         /// <returns></returns>
         public SpecificationsFormulaReference AddFormula(string namespacedSymbol, string definition)
         {
-            // The symbol is taken as given, so a duplicate symbol can be added here; only
-            // RenameFormula checks for collisions.
+            // A symbol already in use is refused, as RenameFormula refuses it.
+            if (FormulaExists(namespacedSymbol))
+            {
+                throw new InvalidOperationException("A formula with that symbol already exists.");
+            }
             Formula newFormula = new Formula(false, true, string.Empty) { NamespacedSymbol = namespacedSymbol, Definition = definition};
             SpecificationsFormulaReference newFormulaReference = AddFormula(newFormula);
             // Marked dirty after adding so the resolver recomputes its value on the next
@@ -163,6 +166,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                     // Only the symbol changes; formulas that reference the old symbol in their
                     // definitions are not rewritten here.
                     GetFormula(oldNamespacedSymbol).NamespacedSymbol = newNamespacedSymbol;
+                    Refresh();
                     return;
                 }
             }
@@ -338,15 +342,19 @@ namespace NationalInstruments.Semiconductor.Specifications
             Assembly assembly = Assembly.GetExecutingAssembly();
             // GetManifestResourceStream returns null when the resource name does not match, so
             // both names must match the embedded resource names exactly.
-            Stream formulaStream = assembly.GetManifestResourceStream("NationalInstruments.Semiconductor.Specifications.Formula.xsd");
-            Stream specificationsStream = assembly.GetManifestResourceStream("NationalInstruments.Semiconductor.Specifications.Specifications.xsd");
-            XmlSchemaSet schemaSet = new XmlSchemaSet();
-            // The Formula schema is added first because the Specifications schema uses its types;
-            // Compile resolves them together and throws if either is invalid.
-            schemaSet.Add("http://schemas.vendor.example/Semiconductor/Formula.xsd", XmlReader.Create(formulaStream));
-            schemaSet.Add("http://schemas.vendor.example/Semiconductor/Specifications.xsd", XmlReader.Create(specificationsStream));
-            schemaSet.Compile();
-            return schemaSet;
+            using (Stream formulaStream = assembly.GetManifestResourceStream("NationalInstruments.Semiconductor.Specifications.Formula.xsd"))
+            using (Stream specificationsStream = assembly.GetManifestResourceStream("NationalInstruments.Semiconductor.Specifications.Specifications.xsd"))
+            using (XmlReader formulaReader = XmlReader.Create(formulaStream))
+            using (XmlReader specificationsReader = XmlReader.Create(specificationsStream))
+            {
+                XmlSchemaSet schemaSet = new XmlSchemaSet();
+                // The Formula schema is added first because the Specifications schema uses its types;
+                // Compile resolves them together and throws if either is invalid.
+                schemaSet.Add("http://schemas.vendor.example/Semiconductor/Formula.xsd", formulaReader);
+                schemaSet.Add("http://schemas.vendor.example/Semiconductor/Specifications.xsd", specificationsReader);
+                schemaSet.Compile();
+                return schemaSet;
+            }
         }
         #endregion // Serialization Support
         #endregion // Internal Utility Functions and Variables

@@ -88,8 +88,8 @@ namespace NationalInstruments.Semiconductor.Specifications
                 {
                     foreach (NationalInstruments.Semiconductor.Internal.Specifications.SpecificationsSection section in internalSpecifications.Section)
                     {
-                        // This loop assumes every section has a Formula array.
-                        foreach (NationalInstruments.Semiconductor.Internal.Specifications.FormulaType internalFormula in section.Formula)
+                        // A section with no formulas has a null Formula array and adds nothing.
+                        foreach (NationalInstruments.Semiconductor.Internal.Specifications.FormulaType internalFormula in section.Formula ?? Array.Empty<NationalInstruments.Semiconductor.Internal.Specifications.FormulaType>())
                         {
                             var formula = new Formula(false, true, string.Empty);
                             // Example: section "Power" and symbol "Vdd" give "Power.Vdd"; the

@@ -59,10 +59,10 @@ namespace NationalInstruments.Semiconductor.Specifications
         public TdrPinInfo AddTdrPinInfo(string instrument, int channel, UnitAwareNumericValue tdrValue, bool enabled)
         {
             var tdrPinInfo = new TdrPinInfo(instrument, channel, tdrValue, enabled);
-            _tdrPinInfos.Add(tdrPinInfo);
             // A duplicate instrument and channel pair throws ArgumentException from the dictionary
-            // after the list has already grown, which leaves the two collections out of step.
+            // before the list grows, so the two collections stay in step.
             _tdrPinInfosMapping.Add(new Tuple<string, string>(instrument, channel.ToString(CultureInfo.InvariantCulture)), tdrPinInfo);
+            _tdrPinInfos.Add(tdrPinInfo);
             return tdrPinInfo;
         }
 
@@ -72,9 +72,8 @@ namespace NationalInstruments.Semiconductor.Specifications
         public bool RemoveTdrPinInfo(string instrument, int channel)
         {
             Tuple<string, string> key = new Tuple<string, string>(instrument, channel.ToString(CultureInfo.InvariantCulture));
-            // The indexer throws KeyNotFoundException for a pair that is not present, instead of
-            // returning false.
-            return _tdrPinInfos.Remove(_tdrPinInfosMapping[key]) && _tdrPinInfosMapping.Remove(key);
+            // A pair that is not present gives false.
+            return _tdrPinInfosMapping.TryGetValue(key, out TdrPinInfo tdrPinInfo) && _tdrPinInfos.Remove(tdrPinInfo) && _tdrPinInfosMapping.Remove(key);
         }
 
         /// <summary>

@@ -108,7 +108,7 @@ namespace NationalInstruments.Semiconductor.Specifications
 
                 try
                 {
-                    using (var reader = new StreamReader(stream))
+                    using (var reader = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, leaveOpen: true))
                     using (var xmlReader = XmlReader.Create(reader, xmlSchemaSettings))
                     {
                         //validate with the Xml Schema

@@ -227,8 +227,8 @@ namespace NationalInstruments.Semiconductor.Specifications
 
                 var settings = new XmlReaderSettings();
                 settings.Schemas.Add(schema);
-                // CloseInput false keeps the XmlReader from closing the stream; the StreamReader
-                // around it still closes it when disposed.
+                // CloseInput false keeps the XmlReader from closing the stream, as leaveOpen does
+                // for the StreamReader around it.
                 settings.CloseInput = false;
                 settings.ValidationType = ValidationType.Schema;
                 settings.ValidationFlags = XmlSchemaValidationFlags.ReportValidationWarnings | XmlSchemaValidationFlags.ProcessIdentityConstraints;
@@ -243,7 +243,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                 try
                 {
 
-                    using (StreamReader sr = new StreamReader(stream))
+                    using (StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, leaveOpen: true))
                     {
                         using (XmlReader myXmlReader = XmlReader.Create(sr, settings))
                         {

@@ -29,7 +29,7 @@ namespace NationalInstruments.Semiconductor.Specifications.Tests
         [Fact]
         public void LoadSpecificationsFile_EvaluatesFormulasWithUnits()
         {
-            var specifications = LoadAndResolve(SpecificationsText);
+            var specifications = LoadAndResolve(SpecificationsText.Replace("</Specifications>", @"<Section name=""Empty"" /></Specifications>"));
 
             Assert.Equal(1.8, specifications["Power.Vdd"].Value, 12);
             Assert.Equal(1.62, specifications["Power.Vhigh"].Value, 12);
@@ -47,6 +47,7 @@ namespace NationalInstruments.Semiconductor.Specifications.Tests
             Assert.Equal(1.8, specifications["Power.Vhigh"].Value, 12);
             Assert.Equal(1e8, specifications["Clock.Frequency"].Value, 3);
             Assert.True(specifications.RemoveFormula("Power.Vhigh"));
+            Assert.Throws<InvalidOperationException>(() => specifications.AddFormula("Power.Vdd", "3 V"));
 
             var stream = new MemoryStream();
             specifications.ToXml(stream);

@@ -88,6 +88,7 @@ namespace NationalInstruments.Semiconductor.Specifications.Tests
             stream.Position = 0;
             var reloaded = new DutBringupFileLoader().LoadDutBringupFile(stream);
 
+            Assert.True(stream.CanRead, "the caller's stream stays open");
             Assert.Equal("Connect", reloaded.RelayConfiguration.RelayConfigurationName);
             Assert.Equal(0.005, reloaded.RelayConfiguration.PostDelay.NumericValueInBaseUnits, 12);
             Assert.Equal("Clock.Period * 100", reloaded.ContinuityTest.ApertureTime.Definition);
