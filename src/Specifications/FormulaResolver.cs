@@ -34,14 +34,14 @@ namespace NationalInstruments.Semiconductor.Specifications
 		/// <returns>A new <see cref="FormulaResolver"/> instance.</returns>
 		public FormulaResolver CreateRuntimeFormulaResolver()
 		{
-			var res = new FormulaResolver();
+			var runtimeFormulaResolver = new FormulaResolver();
 
 			foreach (var provider in this._formulaProviders)
 			{
-				res.AddFormulaProvider(new RuntimeFormulaProvider(provider), false);
+				runtimeFormulaResolver.AddFormulaProvider(new RuntimeFormulaProvider(provider), false);
 			}
 
-			return res;
+			return runtimeFormulaResolver;
 		}
 
 		/// <summary>
@@ -238,15 +238,15 @@ namespace NationalInstruments.Semiconductor.Specifications
 			// Sort the formulas based on the order in which we need to evaluate them.
 			Dictionary<Formula, HashSet<string>> unresolvedFormulas = new Dictionary<Formula, HashSet<string>>();
 			Queue<Formula> independentFormulas = new Queue<Formula>();
-			foreach (var formulaPair in allFormulasDictionary.Values)
+			foreach (var formula in allFormulasDictionary.Values)
 			{
-				if (formulaPair.DependencyIdentifiers.Count > 0)
+				if (formula.DependencyIdentifiers.Count > 0)
 				{
-					unresolvedFormulas[formulaPair] = new HashSet<string>(formulaPair.DependencyIdentifiers);
+					unresolvedFormulas[formula] = new HashSet<string>(formula.DependencyIdentifiers);
 				}
 				else
 				{
-					independentFormulas.Enqueue(formulaPair);
+					independentFormulas.Enqueue(formula);
 				}
 			}
 
@@ -265,18 +265,18 @@ namespace NationalInstruments.Semiconductor.Specifications
 
 					foreach (KeyValuePair<Formula, HashSet<string>> dependentFormulaPair in dependentFormulaPairs)
 					{
-						HashSet<string> remainingUndependentFormulas = dependentFormulaPair.Value;
-						remainingUndependentFormulas.Remove(currentFormulaWithNoDependencies.NamespacedSymbol);
-						if (remainingUndependentFormulas.Count == 0)
+						HashSet<string> remainingDependencies = dependentFormulaPair.Value;
+						remainingDependencies.Remove(currentFormulaWithNoDependencies.NamespacedSymbol);
+						if (remainingDependencies.Count == 0)
 						{
 							newlyIndependentFormulas.Add(dependentFormulaPair.Key);
 							independentFormulas.Enqueue(dependentFormulaPair.Key);
 						}
 					}
 
-					foreach (Formula useLessFormula in newlyIndependentFormulas)
+					foreach (Formula newlyIndependentFormula in newlyIndependentFormulas)
 					{
-						unresolvedFormulas.Remove(useLessFormula);
+						unresolvedFormulas.Remove(newlyIndependentFormula);
 					}
 				}
 			}
@@ -301,12 +301,12 @@ namespace NationalInstruments.Semiconductor.Specifications
 		/// <returns>User viewable name for the formula</returns>
 		private static string NamespacedSymbolNameToDisplayName(string namespacedSymbolName)
 		{
-			if (!namespacedSymbolName.StartsWith("Default_13DC203E45D346A08635BF66F0D0695F.", StringComparison.Ordinal))
+			if (!namespacedSymbolName.StartsWith(Formula.DefaultSectionName + ".", StringComparison.Ordinal))
 			{
 				return namespacedSymbolName;
 			}
 
-			return namespacedSymbolName.Substring("Default_13DC203E45D346A08635BF66F0D0695F".Length + 1);
+			return namespacedSymbolName.Substring(Formula.DefaultSectionName.Length + 1);
 		}
 
 		/// <summary>
