@@ -114,9 +114,9 @@ namespace NationalInstruments.Semiconductor.Specifications
                         }
                         else if (externalInstrument is IPerChannelGroupableInstrument perChannelGroupableInstrument)
                         {
-                            foreach (var x in perChannelGroupableInstrument.ChannelGroups.Select(x => x.Key))
+                            foreach (var channelGroupName in perChannelGroupableInstrument.ChannelGroups.Select(x => x.Key))
                             {
-                                allGroupNames.Add((x, externalInstrument));
+                                allGroupNames.Add((channelGroupName, externalInstrument));
                             }
                         }
 
@@ -175,9 +175,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                 }
             }
 
-            var instruments = new ReadOnlyDictionary<string, IInstrument>(loadedInstruments);
-            var instrumentsWithOrdering = loadedInstrumentsWithOrdering;
-            return (instruments, instrumentsWithOrdering);
+            return (new ReadOnlyDictionary<string, IInstrument>(loadedInstruments), loadedInstrumentsWithOrdering);
         }
 
         private (ReadOnlyDictionary<string, IPin> pinDictionary, IEnumerable<IPin> allPins) WrapPins(NationalInstruments.Semiconductor.Internal.PinMap internalPinMap)
@@ -541,16 +539,13 @@ namespace NationalInstruments.Semiconductor.Specifications
             IList<IConnection> allConnections)
         WrapConnections(NationalInstruments.Semiconductor.Internal.PinMap internalPinMap, HashSet<int> sites, IReadOnlyDictionary<string, IPin> nameToPin, IReadOnlyDictionary<string, IRelay> nameToRelay, IReadOnlyDictionary<string, IInstrument> nameToInstrument)
         {
-            var nameToInstrumentCopy = nameToInstrument;
-            var sitesCopy = sites;
-
             var loadedInstrumentConnections = new Dictionary<string, IList<IConnection>>(StringComparer.OrdinalIgnoreCase);
 
             // Every instrument except multiplexers and switch executive virtual devices starts
             // with an empty connection list. This way InstrumentToConnections has an entry for
             // each such instrument even when it has no connections, and connections naming a
             // multiplexer or virtual device as their instrument would find no list.
-            foreach (var instrument in nameToInstrumentCopy.Values)
+            foreach (var instrument in nameToInstrument.Values)
             {
                 if (instrument is Multiplexer || instrument is NISwitchExecutiveVirtualDevice)
                 {
@@ -591,7 +586,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                             throw new InvalidOperationException("Missing instrument in connection.");
                         }
 
-                        if (nameToInstrumentCopy.TryGetValue(connection.Instrument, out var instrument))
+                        if (nameToInstrument.TryGetValue(connection.Instrument, out var instrument))
                         {
                             if (!(connectionIdentitySet.TryGetValue(connection.Instrument, out var instrumentSpecificConnectionIdentitySet)))
                             {
@@ -659,7 +654,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                                     // Site numbers are only checked for site connections. For a
                                     // system connection, whatever connection.Sites yields is still
                                     // used as a key in the duplicate check.
-                                    if (connection.IsSiteConnection && !sitesCopy.Contains(siteForConnection))
+                                    if (connection.IsSiteConnection && !sites.Contains(siteForConnection))
                                     {
                                         throw new InvalidOperationException($"Connection references non-existent site '{siteForConnection}'.");
                                     }
@@ -695,7 +690,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                                 // Connections whose instrument name is not a loaded instrument, or
                                 // whose pin or relay name is unknown, are skipped silently rather
                                 // than rejected.
-                                LoadConnection(connection, instrument, pinOrRelay, nameToInstrumentCopy, loadedInstrumentConnections);
+                                LoadConnection(connection, instrument, pinOrRelay, nameToInstrument, loadedInstrumentConnections);
                             }
                         }
                     }
