@@ -60,7 +60,7 @@ namespace NationalInstruments.Semiconductor.Specifications
             // Longest names go first in the alternation so that a longer name such as "math.atan2"
             // is tried before its prefix "math.atan".
             var regexForFunctionsSortedByLongestFirst = new List<string>();
-            foreach (var value in deprecatedToPreferredFunctionMapping.Values.ToList().OrderByDescending(x => x.Count()))
+            foreach (var value in deprecatedToPreferredFunctionMapping.Values.OrderByDescending(x => x.Count()))
             {
                 regexForFunctionsSortedByLongestFirst.Add(Regex.Escape(value));
             }

@@ -144,8 +144,8 @@ namespace NationalInstruments.Semiconductor.Specifications
             /// </summary>
             public static void Add(Dictionary<string, BaseUnitDetails> owner, string[] baseUnits)
             {
-                BaseUnitDetails temp = new BaseUnitDetails(baseUnits);
-                Array.ForEach(baseUnits, (currentPrefix) => owner.Add(currentPrefix, temp));
+                BaseUnitDetails baseUnitDetails = new BaseUnitDetails(baseUnits);
+                Array.ForEach(baseUnits, (currentBaseUnit) => owner.Add(currentBaseUnit, baseUnitDetails));
             }
         }
 
@@ -194,16 +194,16 @@ namespace NationalInstruments.Semiconductor.Specifications
 
             public static void Add(Dictionary<string, SIPrefixDetails> owner, double value, string[] prefixes, bool ignoreForBestFit = false)
             {
-                SIPrefixDetails temp = new SIPrefixDetails(value, prefixes);
+                SIPrefixDetails siPrefixDetails = new SIPrefixDetails(value, prefixes);
          
                 //The dictionary is used for direct conversion to value
-                Array.ForEach(prefixes, (currentPrefix) => owner.Add(currentPrefix, temp));
+                Array.ForEach(prefixes, (currentPrefix) => owner.Add(currentPrefix, siPrefixDetails));
 
                 if (!ignoreForBestFit)
                 {
                     // The list is filled in declaration order and sorted once at the end of the
                     // static constructor. BinarySearch depends on that sort having been done.
-                    OrderedListForBestFit.Add(temp);
+                    OrderedListForBestFit.Add(siPrefixDetails);
                 }
             }
 
@@ -664,26 +664,26 @@ namespace NationalInstruments.Semiconductor.Specifications
             //result in the type conversion not going through.
             //It is NOT valid to specify an SI prefix which does not exist.
 
-            string tempBaseUnit = GetLongestEndingBaseUnitIfExists(unitText);
+            string endingBaseUnit = GetLongestEndingBaseUnitIfExists(unitText);
 
-            // tempBaseUnit is null only for null text. The empty key matches anything, so text
+            // endingBaseUnit is null only for null text. The empty key matches anything, so text
             // such as "m" reaches this point with an empty unit.
-            if (tempBaseUnit != null)
+            if (endingBaseUnit != null)
             {
                 //Base unit has been found or has no characters specified. (defult one inlcudes also no characters).
-                if ((allowSettingBaseUnit) || RepresentSameBaseUnit(tempBaseUnit, baseUnit))
+                if ((allowSettingBaseUnit) || RepresentSameBaseUnit(endingBaseUnit, baseUnit))
                 {
                     //Setting a unit when the type of the base is the same is valid even when we don't want to change a base unit.
                     //However, this operation is most useful when we want to change the base unit (or the type) of the 
                     //base unit when parsing the new value.
-                    newBaseUnitText = tempBaseUnit;
+                    newBaseUnitText = endingBaseUnit;
                     
                     //valid base unit found, the previous part is an SIPrefix. May be empty or may be incorrect.
-                    if (!string.IsNullOrEmpty(tempBaseUnit))
+                    if (!string.IsNullOrEmpty(endingBaseUnit))
                     {
                         // The matched unit is stripped from the end, and what remains is taken as
                         // the prefix. For example, "mA" gives "m" and "A" gives an empty prefix.
-                        newSIPrefixText = unitText.Remove(unitText.Length - tempBaseUnit.Length).Trim();
+                        newSIPrefixText = unitText.Remove(unitText.Length - endingBaseUnit.Length).Trim();
                     }
                     else
                     {
@@ -932,10 +932,8 @@ namespace NationalInstruments.Semiconductor.Specifications
             //  the numbers above in all cases.  If the number is not in this range, we find
             //  the next best match (i.e. A closer power).
 
-            double nice_value = value;
-
             //  Find it in the list (or find out it isn't there)
-            int index = UnitAwareNumericValue.SIPrefixDetails.OrderedListForBestFit.BinarySearch(new SIPrefixDetails(Math.Abs(nice_value), null), UnitAwareNumericValue.SIPrefixDetails.BestFitComparer);
+            int index = UnitAwareNumericValue.SIPrefixDetails.OrderedListForBestFit.BinarySearch(new SIPrefixDetails(Math.Abs(value), null), UnitAwareNumericValue.SIPrefixDetails.BestFitComparer);
 
             // If negative it isn't there -- so find where the hole is and make it be that number.
             if (index < 0)
