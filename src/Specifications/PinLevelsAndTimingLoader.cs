@@ -101,11 +101,11 @@ namespace NationalInstruments.Semiconductor.Specifications
 		private void CheckForDuplicateSpecifications(Specifications specifications, string specificationsFilePath)
 		{
 			HashSet<string> specificationsSymbols = new HashSet<string>(specifications.Formulas.Select(x => x.NamespacedSymbol));
-			foreach (Formula x in this._loadedSpecificationsFiles.SelectMany(x => x.Value.Formulas))
+			foreach (Formula loadedFormula in this._loadedSpecificationsFiles.SelectMany(x => x.Value.Formulas))
 			{
-				if (specificationsSymbols.Contains(x.NamespacedSymbol))
+				if (specificationsSymbols.Contains(loadedFormula.NamespacedSymbol))
 				{
-					throw new FileLoadException(string.Format("Failed to load specifications file {0}. Found duplicate symbol '{1}'", specificationsFilePath, x.NamespacedSymbol));
+					throw new FileLoadException(string.Format("Failed to load specifications file {0}. Found duplicate symbol '{1}'", specificationsFilePath, loadedFormula.NamespacedSymbol));
 				}
 			}
 		}

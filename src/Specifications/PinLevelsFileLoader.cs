@@ -100,12 +100,12 @@ namespace NationalInstruments.Semiconductor.Specifications
                 {
                     using (StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, leaveOpen: true))
                     {
-                        using (XmlReader customizationFileStream = XmlReader.Create(sr, readerSettings))
+                        using (XmlReader xmlReader = XmlReader.Create(sr, readerSettings))
                         {
                             var xmlSerializer = new XmlSerializer(typeof(PinLevelsFileType));
                             // Validation happens during deserialization, so schema errors are
                             // gathered in readErrorMessage even when Deserialize succeeds.
-                            pinLevelsFile = (PinLevelsFileType)xmlSerializer.Deserialize(customizationFileStream);
+                            pinLevelsFile = (PinLevelsFileType)xmlSerializer.Deserialize(xmlReader);
                         }
                     }
                 }

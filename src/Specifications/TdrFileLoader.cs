@@ -102,8 +102,7 @@ namespace NationalInstruments.Semiconductor.Specifications
                 // thrown one at a time. Any non-empty message makes the whole load fail below.
                 xmlSchemaSettings.ValidationEventHandler += new ValidationEventHandler((sender, args) =>
                 {
-                    var tempValidationErrorMessage = $"Error (line {args.Exception.LineNumber.ToString(CultureInfo.InvariantCulture)}): {args.Message}\n";
-                    readErrorMessage += tempValidationErrorMessage;
+                    readErrorMessage += $"Error (line {args.Exception.LineNumber.ToString(CultureInfo.InvariantCulture)}): {args.Message}\n";
                 });
 
                 try
